@@ -1,0 +1,83 @@
+using UnityEngine;
+
+public enum InputMode
+{
+    touch,
+    mouse
+}
+
+/// <summary>
+/// Publishes which input is active through static fields, so every instance shares one state; other
+/// scripts read them.
+/// </summary>
+public class OrbitalCamera_InputSelector : MonoBehaviour 
+{
+	public float m_RotationSensibility;
+	public float m_ShortClickDuration;
+
+	public static InputMode m_InputMode = InputMode.touch;
+
+	public static bool touchMode = false;
+	public static bool inputModeChanged = false;
+	public static bool isLongClick = false;
+	public static bool isShortClick = false;
+	public static bool isMoveTouch = false;
+	public static bool isStationaryTouch = false;
+
+	private float m_timeBegan = 0f;
+	private bool m_timerLaunched = false;
+	private float m_timer = 0f;
+	private bool m_isOnlyMove = false;
+
+	bool m_FirstTime = true;
+
+	void Start () 
+	{
+		Input.simulateMouseWithTouches = true;
+		OrbitalCamera_InputSelector.inputModeChanged = true;
+
+        touchMode = false;
+    }
+
+    void Update () 
+    {
+        // The first frame after Start returns early, so the inputModeChanged raised in Start stays
+        // visible for a full frame.
+        if (m_FirstTime)
+        {
+			m_FirstTime = false;
+            return;
+		}
+
+		// inputModeChanged lasts exactly one frame: it is cleared here before this frame's checks
+		// can raise it again.
+		if (OrbitalCamera_InputSelector.inputModeChanged)
+			OrbitalCamera_InputSelector.inputModeChanged = false;
+
+		if (Input.GetMouseButtonDown (0)) {
+			m_InputMode = InputMode.mouse;
+
+			if (touchMode) {
+				OrbitalCamera_InputSelector.inputModeChanged = true;
+				touchMode = false;
+			}
+		}
+
+		// Runs after the mouse check, so a simulated click from a touch (enabled in Start) is
+		// overridden back to touch mode.
+		if (Input.touches.Length > 0) {
+			m_InputMode = InputMode.touch;
+
+			if (!touchMode) {
+				OrbitalCamera_InputSelector.inputModeChanged = true;
+				touchMode = true;
+			}
+		}
+
+		// Never true here, because the block above already set touchMode whenever touches exist.
+		if(Input.touches.Length>0 && !touchMode) {
+			OrbitalCamera_InputSelector.inputModeChanged = true;
+			touchMode = true;
+		}
+	}
+}
