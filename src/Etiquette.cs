@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using pelvoro;
 using System.Collections.Generic;
 using UnityEngine.Events;
 

@@ -1040,6 +1040,9 @@ public class OrbitalCamera : MonoBehaviour
         }
 
         Vector3 newMove = finalDelta;
+
+        // La cible se déplace, et la caméra la suit dans Update
+        m_Target.position += newMove;
     }
 
     //Draw the min and max distance if a camera is selected

@@ -79,5 +79,51 @@ public class OrbitalCamera_InputSelector : MonoBehaviour
 			OrbitalCamera_InputSelector.inputModeChanged = true;
 			touchMode = true;
 		}
+
+		// Un appui ou un toucher lance le chronomètre ; un geste qui n'a pas été pris est oublié
+		if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
+		{
+			isLongClick = isShortClick = isMoveTouch = isStationaryTouch = false;
+			m_timeBegan = Time.time;
+			m_timerLaunched = true;
+			m_isOnlyMove = false;
+		}
+
+		if (m_timerLaunched)
+		{
+			m_timer = Time.time - m_timeBegan;
+
+			if (touchMode)
+			{
+				// Un doigt qui bouge fait tourner la caméra ; levé vite sans avoir bougé, c'est un toucher court
+				if (Input.touchCount > 0 && Input.GetTouch(0).deltaPosition.magnitude > m_RotationSensibility)
+				{
+					m_isOnlyMove = true;
+					isMoveTouch = Input.touchCount == 1;
+				}
+
+				if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended)
+				{
+					isStationaryTouch = !m_isOnlyMove && m_timer <= m_ShortClickDuration;
+					isMoveTouch = false;
+					m_timerLaunched = false;
+				}
+			}
+			else
+			{
+				// Tenu longtemps ou déplacé, c'est un clic long jusqu'au relâchement ; sinon un clic court
+				if (Input.GetMouseButton(0) && (m_timer > m_ShortClickDuration || new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y")).magnitude > m_RotationSensibility))
+				{
+					isLongClick = true;
+				}
+
+				if (Input.GetMouseButtonUp(0))
+				{
+					isShortClick = !isLongClick;
+					isLongClick = false;
+					m_timerLaunched = false;
+				}
+			}
+		}
 	}
 }
