@@ -475,18 +475,18 @@ public class OrbitalCamera : MonoBehaviour
                 switch (cameraMode)
                 {
                     case CameraMode.Normal:
-                        // The clamped step is added to the accumulated angle, and that new angle
-                        // is also written back into xVelocity. This keeps the rotation applied
-                        // this frame from crossing the limit. Example: x=55, xVelocity=10,
-                        // xMaxLimit=60, offset 0 gives a step of 5, so x becomes 60.
-                        xVelocity = x += LimitRotation(x,
+                        // The clamped step is added to the accumulated angle and is also the
+                        // rotation applied this frame, so it does not cross the limit. Example:
+                        // x=55, xVelocity=10, xMaxLimit=60, offset 0 gives a step of 5, so x
+                        // becomes 60.
+                        x += xVelocity = LimitRotation(x,
                                                        xVelocity,
                                                        xMinLimit,
                                                        xMaxLimit,
                                                        xLimitOffset);
                         break;
                     case CameraMode.FlippedRight:
-                        yVelocity = y += LimitRotation(y,
+                        y += yVelocity = LimitRotation(y,
                                                        yVelocity,
                                                        xMinLimit,
                                                        xMaxLimit,
@@ -513,7 +513,7 @@ public class OrbitalCamera : MonoBehaviour
                 switch (cameraMode)
                 {
                     case CameraMode.Normal:
-                        yVelocity = y += LimitRotation(y,
+                        y += yVelocity = LimitRotation(y,
                                                        yVelocity,
                                                        yMinLimit,
                                                        yMaxLimit,
@@ -531,7 +531,7 @@ public class OrbitalCamera : MonoBehaviour
                         xVelocity = -reversedVel;
                         break;
                     case CameraMode.FlippedLeft:
-                        xVelocity = x += LimitRotation(x,
+                        x += xVelocity = LimitRotation(x,
                                                        xVelocity,
                                                        yMinLimit,
                                                        yMaxLimit,
