@@ -28,9 +28,38 @@ public class OrbitTests : SceneTest
         Host.Wait(0.5f);
         Assert.Equal(yaw, Yaw, 2);
 
+        Host.SetMouseButton(0, true);
+        Host.Frame();
+        Host.MoveMouse(new Vector2(140, 600));
+        Host.Frame();
+        Assert.True(Orbit.InputStarted);
+        Host.SetMouseButton(0, false);
         Drag(new Vector2(100, 600), new Vector2(40, 0), 5);
         Assert.True(Yaw > yaw + 10);
         Assert.True(Orbit.AmountMoved > 10);
+    }
+
+    [Fact]
+    public void AutoRotateSpinAndFlippedModesTurnTheCamera()
+    {
+        Launch();
+        Orbit.cameraMode = OrbitalCamera.CameraMode.FlippedRight;
+        Host.Frame();
+        Assert.Equal(90, m_Scene.m_Camera.transform.localEulerAngles.z, 2);
+        Orbit.cameraMode = OrbitalCamera.CameraMode.Normal;
+
+        float yaw = Yaw;
+        Orbit.autoRotateOn = true;
+        Host.Wait(1);
+        Assert.True(Yaw > yaw + 0.2f);
+        Orbit.autoRotateOn = false;
+
+        Orbit.SpinEnabled = true;
+        Host.SetKey(KeyCode.LeftControl, true);
+        Drag(new Vector2(100, 600), new Vector2(40, 0), 3);
+        yaw = Yaw;
+        Host.Wait(0.5f);
+        Assert.True(Yaw > yaw + 10);
     }
 
     [Fact]
