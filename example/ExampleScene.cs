@@ -78,6 +78,7 @@ public class ExampleScene
         m_OrbitalCamera.minDistance = 2;
         m_OrbitalCamera.maxDistance = 15;
         m_OrbitalCamera.keyboardControl = true;
+        m_OrbitalCamera.m_DefaultAnimationDuration = 1;
         m_Managers.AddComponent<CameraPositionControler>().m_OrbitalCamera = m_OrbitalCamera;
 
         Quaternion emplacementView = Quaternion.Euler(30, 135, 0);
@@ -104,6 +105,7 @@ public class ExampleScene
         GameObject main = Make("MainScreen", canvas);
         MakeButton("About", main, m_GameManager.OpenWindow);
         MakeButton("Quit", main, m_GameManager.Quit);
+        main.SetActive(false);
         GameObject navigation = Make("Navigation", canvas);
         GameObject popup = Make("Popup", canvas);
         Popup popupWindow = popup.AddComponent<Popup>();

@@ -124,13 +124,10 @@ public class GameManager : MonoBehaviour
             {
                 if (hit.transform.gameObject.GetComponent<GraniliaSpace>() != null)
                 {
-                    // The current space is set even when the pointer is over UI; only the zoom is
-                    // skipped.
-                    m_CurrentSpace = hit.transform.gameObject.GetComponent<GraniliaSpace>();
-
                     // Check if not hover UI
                     if(!EventSystem.current.IsPointerOverGameObject(fingerID))
                     {
+                        m_CurrentSpace = hit.transform.gameObject.GetComponent<GraniliaSpace>();
                         m_CurrentSpace.Zoom();
                     }
                 }

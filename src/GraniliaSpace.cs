@@ -415,9 +415,7 @@ public class GraniliaSpace : MonoBehaviour
             {
                 if(subspace.m_IsVisible == true)
                 {
-                    // This fades this space's own materials again; the children's models are not
-                    // faded here, only flagged hidden.
-                    m_FadeCoroutine = StartCoroutine(FadeAnimation(true));
+                    subspace.m_FadeCoroutine = subspace.StartCoroutine(subspace.FadeAnimation(true));
                     subspace.m_IsVisible = false;
                 }
             }
@@ -432,7 +430,7 @@ public class GraniliaSpace : MonoBehaviour
             if (subspace.m_IsVisible == true)
             {
                 
-                m_FadeCoroutine = StartCoroutine(FadeAnimation(true));
+                subspace.m_FadeCoroutine = subspace.StartCoroutine(subspace.FadeAnimation(true));
                 subspace.m_IsVisible = false;
             }
         }

@@ -430,7 +430,7 @@ public class OrbitalCamera : MonoBehaviour
                         if (kbUseZoomAxis)
                         {
                             //Add to zoom velocity according to keyboard input for zoom
-                            zoomVelocity += Input.GetAxis(kbZoomAxisName) * (zoomSpeed / 10f) * invertXValue;
+                            zoomVelocity += Input.GetAxis(kbZoomAxisName) * (zoomSpeed / 10f) * invertZoomValue;
                         }
 
                         //If a key is pressed for zooming in
@@ -455,9 +455,9 @@ public class OrbitalCamera : MonoBehaviour
                         if ((spinUseAxis && Input.GetAxis(spinAxis) != 0) || (!spinUseAxis && Input.GetKey(spinKey)))
                         {
                             spinning = true;
-                            // The spin speed takes the current horizontal velocity, capped above
-                            // by maxSpinSpeed. A negative velocity is not capped.
-                            spinSpeed = Mathf.Min(xVelocity, maxSpinSpeed);
+                            // The spin speed takes the current horizontal velocity, capped both ways
+                            // by maxSpinSpeed.
+                            spinSpeed = Mathf.Clamp(xVelocity, -maxSpinSpeed, maxSpinSpeed);
                             CameraMoved = true;
                         }
                         if (spinning)
@@ -807,6 +807,7 @@ public class OrbitalCamera : MonoBehaviour
 
     private IEnumerator AnimateCameraCoroutine(Vector3 newTargetPosition, Quaternion newRotation, float distanceTargetToCamera, float animationDuration)
     {
+        m_UseDefaultAnimationDuration = false;
         m_AnimationDuration = animationDuration;
         StartCoroutine(AnimateCameraCoroutine(newTargetPosition, newRotation, distanceTargetToCamera));
 
@@ -826,7 +827,7 @@ public class OrbitalCamera : MonoBehaviour
         }
         else
         {
-            m_UseDefaultAnimationDuration = false;
+            m_UseDefaultAnimationDuration = true;
         }
 
         Vector3 startTargetPos = m_Target.transform.position;
@@ -844,8 +845,8 @@ public class OrbitalCamera : MonoBehaviour
         float startCamToTargetDist = Vector3.Distance(startCameraPos, startTargetPos);
         float endCamToTargetDist = distanceTargetToCamera;
 
-        // The duration and curve used for the loop come from GameManager.instance.
-        float animationDuration = GameManager.instance.m_AnimDuration;
+        // The duration is this glide's, the curve comes from GameManager.instance.
+        float animationDuration = m_AnimationDuration;
         AnimationCurve animationCurve = GameManager.instance.m_Curve;
         float timer = 0;
         float p = 0;

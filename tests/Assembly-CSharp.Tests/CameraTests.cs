@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -56,10 +57,13 @@ public class OrbitTests : SceneTest
 
         Orbit.SpinEnabled = true;
         Host.SetKey(KeyCode.LeftControl, true);
-        Drag(new Vector2(100, 600), new Vector2(40, 0), 3);
-        yaw = Yaw;
-        Host.Wait(0.5f);
-        Assert.True(Yaw > yaw + 10);
+        foreach (float step in new[] { 40f, -40f })
+        {
+            Drag(new Vector2(600, 600), new Vector2(step, 0), 3);
+            yaw = Yaw;
+            Host.Wait(0.5f);
+            Assert.Equal(Math.Sign(step) * 90, (Yaw - yaw + 540) % 360 - 180, 0);
+        }
     }
 
     [Fact]
@@ -223,13 +227,15 @@ public class EmplacementTests : SceneTest
     public void AGlideToALocationEndsOnItsPoseAndAPresetTakesItsBounds()
     {
         Launch();
-        Orbit.AnimateCamera(m_Scene.m_Emplacement, 0.5f);
-        Host.Wait(1.2f);
+        Orbit.AnimateCamera(m_Scene.m_Emplacement, 0.3f);
+        Host.Wait(0.4f);
         Assert.Equal(m_Scene.m_Emplacement.transform.position, Orbit.transform.position);
         Assert.Equal(135, Orbit.transform.eulerAngles.y, 2);
 
         Orbit.AnimateCamera(new Vector3(1, 0, 1), 6);
-        Host.Wait(1.2f);
+        Host.Wait(0.5f);
+        Assert.NotEqual(new Vector3(1, 0, 1), Orbit.m_Target.position);
+        Host.Wait(0.7f);
         Assert.Equal(new Vector3(1, 0, 1), Orbit.m_Target.position);
         Assert.Equal(6, Vector3.Distance(Orbit.transform.position, Orbit.m_Target.position), 3);
         Assert.Equal(135, Orbit.transform.eulerAngles.y, 2);

@@ -8,8 +8,8 @@ public class InterfaceTests : SceneTest
     {
         Assert.True(Manager.m_LauchScreen.activeSelf);
         Assert.Equal("Granilia 3D version " + Application.version, Manager.m_VersionApp.text);
-        Assert.False(Manager.m_NavigationButtons.activeSelf || Manager.m_Popup.gameObject.activeSelf || Manager.m_APropos.activeSelf);
-        Assert.All(new[] { "Launch", "About", "Quit", "SerreATag" }, b => Assert.NotNull(Ui(b).GetComponent<CustomCursor>()));
+        Assert.False(Manager.m_MainScreen.activeSelf || Manager.m_NavigationButtons.activeSelf || Manager.m_Popup.gameObject.activeSelf || Manager.m_APropos.activeSelf);
+        Assert.All(new[] { "Launch", "SerreATag" }, b => Assert.NotNull(Ui(b).GetComponent<CustomCursor>()));
 
         Host.Wait(1.2f);
         Assert.Equal(Vector3.zero, Orbit.m_Target.position);
@@ -63,10 +63,10 @@ public class InterfaceTests : SceneTest
         Host.Frame();
         Assert.Null(Host.CursorTexture);
 
-        Host.Enter(Ui("About"));
+        Host.Enter(Ui("SerreBTag"));
         Host.Frame();
         Assert.NotNull(Host.CursorTexture);
-        Host.Click(Ui("About"));
+        Host.Click(Ui("SerreBTag"));
         Assert.Null(Host.CursorTexture);
     }
 

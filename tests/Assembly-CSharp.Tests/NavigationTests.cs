@@ -69,6 +69,7 @@ public class SelectionTests : SceneTest
         Host.Enter(Ui("About"));
         ClickAt(serreA);
         Assert.False(Manager.m_Popup.gameObject.activeSelf);
+        Assert.Same(m_Scene.Space("Site"), Manager.m_CurrentSpace);
     }
 
     [Fact]
@@ -108,6 +109,8 @@ public class SelectionTests : SceneTest
         Host.Wait(1.2f);
         Press("Previous");
         Assert.Same(m_Scene.Space("SerreC"), Manager.m_CurrentSpace);
+        Host.Wait(1.2f);
+        Assert.All(new[] { "SerreA-Nord", "SerreA-Sud" }, s => Assert.False(m_Scene.Space(s).m_Model.activeSelf));
     }
 
     [Fact]
