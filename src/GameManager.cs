@@ -106,6 +106,9 @@ public class GameManager : MonoBehaviour
 	
 	void Update()
 	{
+		// La souris est le pointeur -1 de l'EventSystem, un doigt y porte son propre identifiant
+		fingerID = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
+
 		// Counts how long the button is held so that a drag used to orbit the camera is not taken
 		// as a click.
 		if (Input.GetButton("Fire1"))

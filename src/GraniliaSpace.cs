@@ -458,16 +458,20 @@ public class GraniliaSpace : MonoBehaviour
 
         ActivateSpace(false);
 
-        // Children and grandchildren are forced visible, but only the direct children get
-        // clickable colliders.
+        // Children and grandchildren are made visible, the hidden ones fading back in, but only the
+        // direct children get clickable colliders.
         foreach (GraniliaSpace subspace in m_DirectSubspaces)
         {
             subspace.m_Model.SetActive(true);
+            if (subspace.m_IsVisible == false)
+                subspace.m_FadeCoroutine = subspace.StartCoroutine(subspace.FadeAnimation(false));
             subspace.m_IsVisible = true;
             subspace.ActivateSubspaces(false);
 
             foreach (GraniliaSpace subsubspace in subspace.m_DirectSubspaces)
             {
+                if (subsubspace.m_IsVisible == false)
+                    subsubspace.m_FadeCoroutine = subsubspace.StartCoroutine(subsubspace.FadeAnimation(false));
                 subsubspace.m_IsVisible = true;
                 subsubspace.m_Model.SetActive(true);
             }

@@ -663,6 +663,7 @@ public class OrbitalCamera : MonoBehaviour
             if (Vector3.Dot(Vector3.up, _transform.up) < 0)
             {
                 _transform.position = m_ExCameraPos;
+                _transform.rotation = Quaternion.Euler(m_ExCameraRot);
                 _transform.LookAt(m_Target, _transform.up);
             }
 

@@ -54,7 +54,7 @@ public class OrbitalCamera_InputSelector : MonoBehaviour
 		if (OrbitalCamera_InputSelector.inputModeChanged)
 			OrbitalCamera_InputSelector.inputModeChanged = false;
 
-		if (Input.GetMouseButtonDown (0)) {
+		if (Input.GetMouseButtonDown (0) && Input.touchCount == 0) {
 			m_InputMode = InputMode.mouse;
 
 			if (touchMode) {
@@ -63,8 +63,8 @@ public class OrbitalCamera_InputSelector : MonoBehaviour
 			}
 		}
 
-		// Runs after the mouse check, so a simulated click from a touch (enabled in Start) is
-		// overridden back to touch mode.
+		// A click simulated from a touch (enabled in Start) is not taken as the mouse above, so
+		// touches keep touch mode without raising inputModeChanged again.
 		if (Input.touches.Length > 0) {
 			m_InputMode = InputMode.touch;
 

@@ -87,9 +87,10 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
-        // True while the host's pointer is on a UI object.
-        public bool IsPointerOverGameObject() => Host.Hovered != null;
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
+        // True while the host's pointer is on a UI object: the mouse (-1) with no finger down, or
+        // a finger that is down.
+        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
+        public bool IsPointerOverGameObject(int pointerId) => Host.Hovered != null && (pointerId < 0 ? Input.touchCount == 0 : pointerId < Input.touchCount);
     }
 }
 

@@ -90,6 +90,11 @@ public class OrbitTests : SceneTest
         Assert.True(OrbitalCamera_InputSelector.touchMode && OrbitalCamera_InputSelector.inputModeChanged);
         Host.Frame();
         Assert.False(OrbitalCamera_InputSelector.inputModeChanged);
+        Host.SetFingers();
+        Host.Frame();
+        Host.SetFingers(new Vector2(100, 600));
+        Host.Frame();
+        Assert.False(OrbitalCamera_InputSelector.inputModeChanged);
 
         Host.SetFingers();
         Host.Frame();
@@ -111,7 +116,13 @@ public class OrbitTests : SceneTest
         Drag(new Vector2(100, 600), new Vector2(60, 0), 4);
         Assert.Equal(75, Yaw, 1);
 
+        Orbit.limitY = true;
+        Orbit.yMaxLimit = 20;
         Drag(new Vector2(600, 700), new Vector2(0, -60), 10);
+        Assert.Equal(50, Orbit.transform.eulerAngles.x, 1);
+
+        Orbit.limitX = Orbit.limitY = false;
+        Drag(new Vector2(600, 700), new Vector2(60, -60), 10);
         Assert.True(Vector3.Dot(Vector3.up, Orbit.transform.up) >= 0);
 
         Drag(new Vector2(600, 100), new Vector2(0, 60), 10);

@@ -93,10 +93,15 @@ public class SelectionTests : SceneTest
         Assert.True(Manager.m_NavigationButtons.activeSelf);
 
         Host.Wait(1.2f);
+        // Its facing check off, only the parent's Show can bring Serre B back.
+        GraniliaSpace serreB = m_Scene.Space("SerreB");
+        serreB.m_DotProducts[0].enabled = false;
         Press("Back");
         Assert.Same(m_Scene.Space("Site"), Manager.m_CurrentSpace);
         Assert.False(Manager.m_NavigationButtons.activeSelf);
         Assert.False(Manager.m_Popup.gameObject.activeSelf);
+        Host.Wait(1.2f);
+        Assert.All(serreB.m_Materials, m => Assert.Equal(1, m.color.a));
     }
 
     [Fact]

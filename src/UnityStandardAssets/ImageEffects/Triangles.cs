@@ -24,6 +24,7 @@ namespace UnityStandardAssets.ImageEffects
 		
 			// Example: 200x200 gives 40000 triangles, so two meshes of 21666 and 18334.
 			int meshCount = Mathf.CeilToInt (1.0f * triCount / (1.0f * maxTrisPerDraw));
+			Triangles.Cleanup ();
 			Triangles.meshes = new Mesh[meshCount];
 					
 			int tris = 0;
