@@ -224,17 +224,13 @@ public class GraniliaSpace : MonoBehaviour
     }
 
     // Animation qui fait apparaitre ou dispaitre un espace
-    IEnumerator FadeAnimation(bool on)
+    IEnumerator FadeAnimation(bool fadeOut)
     {
         float timer = 0;
         while (timer <= GameManager.instance.m_AnimDuration)
         {   
-            int indice=0;
-
             foreach(Material material in m_Materials)
             {
-                indice += 1;
-
                 // Threshold is the target alpha cap for a material: 1 by default, lowered by the
                 // facing-based transparency and the per-material factor from the manager.
                 float threshold = 1;
@@ -280,7 +276,7 @@ public class GraniliaSpace : MonoBehaviour
                     }
                 }
 
-                if (on)
+                if (fadeOut)
                 {
                     if (material.color.a != 0)
                     {
@@ -311,7 +307,7 @@ public class GraniliaSpace : MonoBehaviour
 
         // Fading out ends at alpha 0 and disables the model so hidden spaces neither render nor
         // raycast.
-        if (on)
+        if (fadeOut)
         {
             foreach (Material material in m_Materials)
             {
