@@ -552,8 +552,7 @@ public class OrbitalCamera : MonoBehaviour
             {
                 if (Input.touchCount == 2)
                 {
-                    bool isMoving = false;
-                    isMoving = IsMoving();
+                    bool isMoving = IsMoving();
                     if (!isMoving)
                     {
                         // A value of 0 marks the first frame of a two-finger gesture. That frame
@@ -946,7 +945,7 @@ public class OrbitalCamera : MonoBehaviour
     {
         Touch touchZero = Input.GetTouch(0);
         Touch touchOne = Input.GetTouch(1);
-        bool isMoving = false;
+        bool isPinching = false;
 
         Vector2 touchZeroPrevPos = touchZero.position - touchZero.deltaPosition;
         Vector2 touchOnePrevPos = touchOne.position - touchOne.deltaPosition;
@@ -963,10 +962,10 @@ public class OrbitalCamera : MonoBehaviour
             if (touchZero.deltaPosition.magnitude > 10f || touchOne.deltaPosition.magnitude > 10f)
             {
                 // Les touches sont en mouvement
-                isMoving = false;
+                isPinching = false;
                 if (Mathf.Abs(deltaMagnitudeDiff) > 10f) // La différence doit être plus grande pour un mouvement de zoom
                 {
-                    isMoving = true;
+                    isPinching = true;
                 }
             }
             else
@@ -974,12 +973,12 @@ public class OrbitalCamera : MonoBehaviour
                 // Les touches ne bougent pas
                 if (Mathf.Abs(deltaMagnitudeDiff) > 5f) // La différence peut être beaucoup plus petite pour un mouvement de zoom et les cas de mouvements ambigüs
                 {
-                    isMoving = true;
+                    isPinching = true;
                 }
             }
         }
 
-        if (!isMoving)
+        if (!isPinching)
         {
             // The pan uses the average of both fingers' movement. Example: (10,0) and (20,4) give
             // (15,2).
@@ -1000,7 +999,6 @@ public class OrbitalCamera : MonoBehaviour
     /// </summary>
     private void MoveCamera(Vector2 delta)
     {
-        Vector3 test = transform.position + (m_Target.position - transform.position);
         Vector3 cameraPosition = transform.position;
         Vector3 finalDelta = Vector3.zero;
 
@@ -1041,10 +1039,8 @@ public class OrbitalCamera : MonoBehaviour
             finalDelta.z = delta.y * SensibilityZ * Time.deltaTime;
         }
 
-        Vector3 newMove = finalDelta;
-
         // La cible se déplace, et la caméra la suit dans Update
-        m_Target.position += newMove;
+        m_Target.position += finalDelta;
     }
 
     //Draw the min and max distance if a camera is selected
